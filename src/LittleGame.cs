@@ -22,14 +22,14 @@ namespace cardvisa
             Text = "抓住大猩猩";
             Size = new Size(800, 500);
             StartPosition = FormStartPosition.CenterParent;
-            lb.Size = new Size(600, 20);
+            lb.Size = new Size(600, 25);
             lb.Location = new Point(0, Height - 60);
             lb.Font = new Font("宋体", 12);
             lb.Text = "得分：" + score + "分";
             pb.Size = new Size(100, 100);
             pb.SizeMode = PictureBoxSizeMode.Zoom;
             pb.BackColor = Color.Transparent;
-            pb.Image = Image.FromFile(Application.StartupPath + "\\res\\3通过.png");
+            pb.Image = Image.FromFile(Application.StartupPath + "/res/3通过.png");
             pb.Click += (obj, e) =>
             {
                 TimeSpan span = new TimeSpan(DateTime.Now.Ticks - LastClickTime.Ticks);
@@ -44,7 +44,7 @@ namespace cardvisa
                 shoot++;
                 GamePlay();
             };
-            lb2.Size = new Size(600, 20);
+            lb2.Size = new Size(600, 25);
             lb2.Location = new Point(Width - 200, Height - 170);
             lb2.Font = new Font("宋体", 14);
             lb2.Text = "好厉害！要加油哦！";
@@ -52,7 +52,7 @@ namespace cardvisa
             foxpb.Size = new Size(100, 100);
             foxpb.SizeMode = PictureBoxSizeMode.Zoom;
             foxpb.BackColor = Color.Transparent;
-            foxpb.Image = Image.FromFile(Application.StartupPath + "\\res\\hakunewakuwaku.png");
+            foxpb.Image = Image.FromFile(Application.StartupPath + "/res/hakunewakuwaku.png");
             foxpb.Location = new Point(Width - 120, Height - 150);
             foxpb.Visible = false;
             Controls.Add(pb);
