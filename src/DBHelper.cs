@@ -216,17 +216,18 @@ namespace cardvisa
             var sqc = new SqliteDataContext(cn);
             List<datas> datasList = sqc.Datarows.Select(q1 => q1).ToList();
             List<texts> textsList = sqc.Textrows.Select(q2 => q2).ToList();
-            int count = datasList.Count < textsList.Count ? datasList.Count : textsList.Count;
-            for (int i = 0; i < count; i++)
+            var textsById = textsList.ToDictionary(q2 => q2.id); //文本按id配对,没有文本的卡不取
+            for (int i = 0; i < datasList.Count; i++)
             {
                 var card = datasList[i];
-                var cardText = textsList[i];
+                if (!textsById.TryGetValue(card.id, out texts cardText))
+                    continue;
                 uint id = card.id;
                 var ctypeinfo = new CardTypeInfo(card.CardType);
                 var legaltype = ctypeinfo.IsLegalType(); //检查是否为非TOKEN,SKILL卡
                 if (Records.ContainsKey(id))
                 {
-                    if (fileInfo.LastWriteTime > Records[id].time && !legaltype)//源文件的修改时间大于已有文件的时间可以覆盖,
+                    if (fileInfo.LastWriteTime > Records[id].time)//源文件的修改时间大于已有文件的时间可以覆盖,
                     {
                         Records[id].time = fileInfo.LastWriteTime;
                         Records[id].cmdd = card;

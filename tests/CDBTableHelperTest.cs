@@ -52,23 +52,29 @@ namespace cardvisa.Tests
             var h = new CDBTableHelper();
             h.AddFromCDB(Cdb("a.cdb", "a", 100, 0x11, 200, 0x4011));
             h.AddFromCDB(Cdb("b.cdb", "b", 300, 0x2));
+            //没有文本的卡400不取,文本按id配对
+            string c = Cdb("c.cdb", "c", 500, 0x11);
+            var sqc = new SqliteDataContext("Data Source=" + c);
+            sqc.ExecuteCommand(new datas { id = 400, CardType = 0x11 }.getInsertcmd());
+            sqc.Dispose();
+            h.AddFromCDB(c);
             string target = Path.Combine(dir, "target.cdb");
             h.Execute(target);
-            Assert.Equal(new[] { "100:a", "300:b" }, Names(target));
+            Assert.Equal(new[] { "100:a", "300:b", "500:c" }, Names(target));
             string tokens = Path.Combine(dir, "tokens.cdb");
             h.Execute(tokens, false);
             Assert.Equal(new[] { "200:a" }, Names(tokens));
             //已有的卡保持原样
             string old = Cdb("old.cdb", "old", 100, 0x11);
             h.Execute(old);
-            Assert.Equal(new[] { "100:old", "300:b" }, Names(old));
+            Assert.Equal(new[] { "100:old", "300:b", "500:c" }, Names(old));
             h.Dispose();
             Assert.Empty(h.Records);
             Assert.Empty(h.cardlist);
         }
 
         [Fact]
-        public void NewerFileReplacesOnlyTokenAndSkill()
+        public void NewerFileReplacesCards()
         {
             string a = Cdb("a.cdb", "a", 100, 0x11, 200, 0x4011);
             string b = Cdb("b.cdb", "b", 100, 0x11, 200, 0x4011);
@@ -78,7 +84,7 @@ namespace cardvisa.Tests
             h.AddFromCDB(a);
             h.AddFromCDB(b);
             h.AddFromCDB(a);
-            Assert.Equal("a", h.Records[100].cmdt.name);
+            Assert.Equal("b", h.Records[100].cmdt.name);
             Assert.Equal("b", h.Records[200].cmdt.name);
             Assert.Equal(new DateTime(2021, 1, 1), h.Records[200].time);
             Assert.Equal(new long[] { 100 }, h.cardlist);
