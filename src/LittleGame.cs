@@ -36,8 +36,8 @@ namespace cardvisa
                 LastClickTime = DateTime.Now;
                 int timepass = (int)Math.Floor(span.TotalMilliseconds / 50);
                 MouseEventArgs me = e as MouseEventArgs;
-                int addscore_1 = (int)Math.Floor((double)(Math.Abs(me.X - 50) / 5));
-                int addscore_2 = (int)Math.Floor((double)(Math.Abs(me.Y - 50) / 5));
+                int addscore_1 = Math.Abs(me.X - 50) / 5;
+                int addscore_2 = Math.Abs(me.Y - 50) / 5;
                 combo = timepass > 20 ? 0 : combo + 1;
                 int addscore = 100 - addscore_1 * addscore_1 - addscore_2 * addscore_2 - (timepass > 30 ? 60 : timepass) + (combo > 10 ? 10 : 0) + (combo > 30 ? 10 : 0) + (combo > 60 ? 10 : 0) + (combo > 100 ? 10 : 0);
                 score += addscore > 0 ? addscore : 0;
@@ -65,7 +65,7 @@ namespace cardvisa
         {
             Random rd = new Random();
             pb.Location = new Point(rd.Next(0, 70) * 10, rd.Next(0, 38) * 10);
-            lb.Text = "得分：" + score + "分/平均：" + Math.Floor((double)(score / shoot)) + "分" + (combo > 10 ? "连击：" + combo + "combos" : "");
+            lb.Text = "得分：" + score + "分/平均：" + score / shoot + "分" + (combo > 10 ? "连击：" + combo + "combos" : "");
             if (combo > 10)
             {
                 foxpb.Visible = true;
