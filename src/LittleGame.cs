@@ -36,10 +36,10 @@ namespace cardvisa
                 LastClickTime = DateTime.Now;
                 int timepass = (int)Math.Floor(span.TotalMilliseconds / 50);
                 MouseEventArgs me = e as MouseEventArgs;
-                int addscore_1 = Math.Abs(me.X - 50) / 5;
-                int addscore_2 = Math.Abs(me.Y - 50) / 5;
+                int offsetX = Math.Abs(me.X - 50) / 5;
+                int offsetY = Math.Abs(me.Y - 50) / 5;
                 combo = timepass > 20 ? 0 : combo + 1;
-                int addscore = 100 - addscore_1 * addscore_1 - addscore_2 * addscore_2 - (timepass > 30 ? 60 : timepass) + (combo > 10 ? 10 : 0) + (combo > 30 ? 10 : 0) + (combo > 60 ? 10 : 0) + (combo > 100 ? 10 : 0);
+                int addscore = 100 - offsetX * offsetX - offsetY * offsetY - (timepass > 30 ? 60 : timepass) + (combo > 10 ? 10 : 0) + (combo > 30 ? 10 : 0) + (combo > 60 ? 10 : 0) + (combo > 100 ? 10 : 0);
                 score += addscore > 0 ? addscore : 0;
                 shoot++;
                 GamePlay();
