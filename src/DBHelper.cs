@@ -214,17 +214,15 @@ namespace cardvisa
             FileInfo fileInfo = new FileInfo(path);
             string cn = "Data Source=" + fileInfo.FullName + ";";
             var sqc = new SqliteDataContext(cn);
-            List<datas> datasList = sqc.Datarows.Select(q1 => q1).ToList();
-            List<texts> textsList = sqc.Textrows.Select(q2 => q2).ToList();
-            var textsById = textsList.ToDictionary(q2 => q2.id); //文本按id配对,没有文本的卡不取
+            List<datas> datasList = sqc.Datarows.ToList();
+            var textsById = sqc.Textrows.ToDictionary(t => t.id); //文本按id配对,没有文本的卡不取
             for (int i = 0; i < datasList.Count; i++)
             {
                 var card = datasList[i];
                 if (!textsById.TryGetValue(card.id, out texts cardText))
                     continue;
                 uint id = card.id;
-                var ctypeinfo = new CardTypeInfo(card.CardType);
-                var legaltype = ctypeinfo.IsLegalType(); //检查是否为非TOKEN,SKILL卡
+                var legaltype = new CardTypeInfo(card.CardType).IsLegalType(); //检查是否为非TOKEN,SKILL卡
                 if (Records.ContainsKey(id))
                 {
                     if (fileInfo.LastWriteTime > Records[id].time)//源文件的修改时间大于已有文件的时间可以覆盖,
