@@ -263,14 +263,14 @@ namespace cardvisa
             da.FillSchema(ds, SchemaType.Source, "Temp");
             da.Fill(ds, "Temp");
             DataTable tb = ds.Tables["Temp"];
-            foreach (long lon in flag ? cardlist : cardlistex)
+            foreach (long code in flag ? cardlist : cardlistex)
             {
-                var ntry = Records[lon];
+                var record = Records[code];
                 //设定新行
                 DataRow row = tb.NewRow();
-                var cntry = ntry.GetType().GetProperty(tbn == "datas" ? "cmdd" : "cmdt").GetValue(ntry, null);//使用反射拿到属性
+                var cardRow = record.GetType().GetProperty(tbn == "datas" ? "cmdd" : "cmdt").GetValue(record, null);//使用反射拿到属性
                 for (int i = 0; i < lst.Count; i++)
-                    row[i] = GetColumnProperty(cntry.GetType(), lst[i]).GetValue(cntry, null);
+                    row[i] = GetColumnProperty(cardRow.GetType(), lst[i]).GetValue(cardRow, null);
                 if (!tb.Rows.Contains(row[0]))
                     tb.Rows.Add(row);
             }
@@ -287,8 +287,8 @@ namespace cardvisa
         /// <param name="targetfile">数据库文件地址</param>
         public void Execute(string targetfile, bool flag = true)
         {
-            List<string> tbcls = new List<string>() { "id", "ot", "alias", "setcode", "type", "atk", "def", "level", "race", "attribute", "category" };
-            List<string> tcbls = new List<string>() { "id", "name", "desc", "str1", "str2", "str3", "str4", "str5", "str6", "str7", "str8", "str9", "str10", "str11", "str12", "str13", "str14", "str15", "str16" };
+            List<string> datasColumns = new List<string>() { "id", "ot", "alias", "setcode", "type", "atk", "def", "level", "race", "attribute", "category" };
+            List<string> textsColumns = new List<string>() { "id", "name", "desc", "str1", "str2", "str3", "str4", "str5", "str6", "str7", "str8", "str9", "str10", "str11", "str12", "str13", "str14", "str15", "str16" };
             if (flag)
             {
                 cardlist.Sort();
@@ -301,8 +301,8 @@ namespace cardvisa
             CommonHandler.CreateCDBFiles(targetfile);
             var cn = new SQLiteConnection("Data Source=" + targetfile);
             cn.Open();
-            EXEMission(cn, "datas", tbcls, flag);
-            EXEMission(cn, "texts", tcbls, flag);
+            EXEMission(cn, "datas", datasColumns, flag);
+            EXEMission(cn, "texts", textsColumns, flag);
             cn.Close();
             cn.Dispose();
         }
